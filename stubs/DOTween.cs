@@ -13,9 +13,6 @@ namespace DG.Tweening
 
     public class Tween
     {
-        // Times this close to a boundary count as on it, so float steps neither end a tween early
-        // nor start the next one in a sequence before the last has been seen at its end.
-        internal const float Eps = 1e-5f;
         public float timeScale = 1;
         internal object target;
         internal float duration, delay, waited, position;
@@ -60,7 +57,7 @@ namespace DG.Tweening
             int loop = duration > 0 ? (int)Math.Min(position / duration, loops < 0 ? int.MaxValue : loops - 1) : 0;
             float share = duration > 0 ? (position - loop * duration) / duration : 1;
             apply?.Invoke(loopType == LoopType.Yoyo && loop % 2 == 1 ? 1 - share : share);
-            if (!backwards && position >= total - Eps)
+            if (!backwards && position >= total)
             {
                 if (!completed) { completed = true; onComplete?.Invoke(); }
                 if (!sequenced) Stop();
@@ -112,7 +109,7 @@ namespace DG.Tweening
             foreach (var (tween, at) in order)
             {
                 float local = Math.Clamp(time - at, 0, tween.total);
-                if (tween.started ? tween.position != local : time > at + Eps)
+                if (tween.started ? tween.position != local : time > at)
                     tween.Goto(local);
             }
         }
