@@ -245,4 +245,24 @@ public class GameTests
         MissOnWheel();
         Assert.Equal(0, Pulse());
     }
+
+    [Fact]
+    public void BuyingWithEverySkinUnlockedTakesNoGold()
+    {
+        var game = Launch(g => g.testMoney = 1000, newPlayer: true);
+        var panel = game.endGameUI.transform.GetChild(5).GetComponent<SkinsInterface>();
+        for (int i = 0; i < 3; i++)
+            panel.buy();
+        Assert.Equal(3, game.getTotalUnlocked());
+        Assert.Equal(1000 - 2 * SkinsInterface.skinPrice, PlayerPrefs.GetInt("currentGold", 0));
+    }
+
+    [Fact]
+    public void LevelsPastTheRoutinesTurnLikeTheLast()
+    {
+        Launch(newPlayer: true);
+        var routines = MovementRotines.instance;
+        Assert.Same(routines.getAnimation(3), routines.getAnimation(9));
+        Assert.NotSame(routines.getAnimation(1), routines.getAnimation(3));
+    }
 }
