@@ -85,17 +85,17 @@ public class GameController : MonoBehaviour
     public float reverseDuration = 0;
     private float hammerInitialRotation;
     private float hammerInitialY;
-    private float hammerInitialY2;
+    private float hammerHeadInitialY;
 
 
     /// <summary>
     /// Marks a skin unlocked both in memory and in PlayerPrefs under "Skin" plus the index, saving
     /// at once so a crash does not lose the purchase.
     /// </summary>
-    internal void unlockSkin(int rand)
+    internal void unlockSkin(int skin)
     {
-        unlockedSkins[rand] = true;
-        PlayerPrefs.SetInt("Skin" + rand, 1);
+        unlockedSkins[skin] = true;
+        PlayerPrefs.SetInt("Skin" + skin, 1);
         PlayerPrefs.Save();
     }
 
@@ -157,7 +157,7 @@ public class GameController : MonoBehaviour
         hammer = theHammer;
 
         hammerInitialY = hammer.transform.position.y;
-        hammerInitialY2 = hammer.transform.GetChild(0).transform.localPosition.y;
+        hammerHeadInitialY = hammer.transform.GetChild(0).transform.localPosition.y;
         // This is the quaternion's z component, not an angle in degrees; resetHammerPosition
         // passes it back as an Euler z, which is only a match when both are 0.
         hammerInitialRotation = hammer.transform.rotation.z;
@@ -448,7 +448,7 @@ public class GameController : MonoBehaviour
                        hammer.GetComponentInChildren<CircleCollider2D>().enabled = false;
                    }).OnComplete(() =>
                    {
-                       hammer.transform.GetChild(0).transform.localPosition = new Vector2(hammer.transform.GetChild(0).transform.localPosition.x, hammerInitialY2);
+                       hammer.transform.GetChild(0).transform.localPosition = new Vector2(hammer.transform.GetChild(0).transform.localPosition.x, hammerHeadInitialY);
 
                    }));
             }
@@ -486,22 +486,22 @@ public class GameController : MonoBehaviour
         if(firstTimePlay && needToShowTutorial)
             FacebookSdkManager.LogCompletedTutorialEvent("TutorialCompleted", true);
         needToShowTutorial = false;
-        Transform arrows = currentWheel.transform.GetChild(0);
+        Transform nails = currentWheel.transform.GetChild(0);
 
         // Unparenting removes child 0 each pass, so the loop ends once the wheel has no nails
         // left.
-        while (arrows.childCount > 0)
+        while (nails.childCount > 0)
         {
-            GameObject arrow = arrows.GetChild(0).gameObject;
-            arrow.transform.parent = null;
-            Debug.Log(arrow);
-            arrow.GetComponent<Renderer>().sortingOrder = 10;
-            arrow.GetComponent<Collider2D>().enabled = false;
+            GameObject nail = nails.GetChild(0).gameObject;
+            nail.transform.parent = null;
+            Debug.Log(nail);
+            nail.GetComponent<Renderer>().sortingOrder = 10;
+            nail.GetComponent<Collider2D>().enabled = false;
 
-            arrow.transform.DOMove(new Vector3(UnityEngine.Random.Range(-12, 12), UnityEngine.Random.Range(-10, 10), 0), 1).SetRelative();
-            arrow.transform.DORotate(new Vector3(0, 0, UnityEngine.Random.Range(50, 720)), 1, RotateMode.FastBeyond360).OnComplete(() =>
+            nail.transform.DOMove(new Vector3(UnityEngine.Random.Range(-12, 12), UnityEngine.Random.Range(-10, 10), 0), 1).SetRelative();
+            nail.transform.DORotate(new Vector3(0, 0, UnityEngine.Random.Range(50, 720)), 1, RotateMode.FastBeyond360).OnComplete(() =>
             {
-                Destroy(arrow.gameObject);
+                Destroy(nail.gameObject);
             });
         }
 
@@ -544,27 +544,27 @@ public class GameController : MonoBehaviour
         currentWheel.GetComponentInChildren<SpriteRenderer>().sprite = wheelSprites[UnityEngine.Random.Range(0, wheelSprites.Count)];
         Transform nailWheel = currentWheel.transform.GetChild(0);
 
-        List<GameObject> arrows = new List<GameObject>();
+        List<GameObject> nails = new List<GameObject>();
 
         for (int i = 0; i < nailWheel.childCount; i++)
         {
-            GameObject t0 = nailWheel.GetChild(i).gameObject;
-            t0.SetActive(false);
-            arrows.Add(t0);
+            GameObject nail = nailWheel.GetChild(i).gameObject;
+            nail.SetActive(false);
+            nails.Add(nail);
         }
 
         // For example, with 2 initial nails and 1 per level, level index 3 gives 5 nails, capped
         // at the wheel's slot count.
         int toSpawn = (nailsPerLevel) * currentLevel + initialNails;
-        if (toSpawn > arrows.Count)
-            toSpawn = arrows.Count;
+        if (toSpawn > nails.Count)
+            toSpawn = nails.Count;
         for (int i = 0; i < toSpawn; i++)
         {
-            GameObject t0 = arrows[i];
+            GameObject nail = nails[i];
 
-            t0.SetActive(true);
+            nail.SetActive(true);
 
-            Nail aNail = t0.GetComponent<Nail>();
+            Nail aNail = nail.GetComponent<Nail>();
 
             var goldRand = UnityEngine.Random.Range(0.0f, 1.0f);
             var multiRand = UnityEngine.Random.Range(0.0f, 1.0f);
@@ -611,7 +611,7 @@ public class GameController : MonoBehaviour
                 aNail.GetComponentInChildren<BoxCollider2D>().size = new Vector2(1, aNail.GetComponentInChildren<BoxCollider2D>().size.y);
 
             }
-            currentNails.Add(t0);
+            currentNails.Add(nail);
         }
         oldWheels.Add(currentWheel);
     }
