@@ -144,8 +144,7 @@ public class GameController : MonoBehaviour
         unlockedSkins.Add(0,true);
         for (int i = 1; i < hammerSkins.Count; i++)
         {
-            int t = PlayerPrefs.GetInt("Skin" + i, 0);
-            unlockedSkins.Add(i, t == 1 ? true : false);
+            unlockedSkins.Add(i, PlayerPrefs.GetInt("Skin" + i, 0) == 1);
         }
         // The saved skin index selects the prefab; the placeholder hammer is swapped out before
         // its start pose is recorded, so the values below belong to the new hammer.
@@ -157,7 +156,7 @@ public class GameController : MonoBehaviour
         hammer = theHammer;
 
         hammerInitialY = hammer.transform.position.y;
-        hammerHeadInitialY = hammer.transform.GetChild(0).transform.localPosition.y;
+        hammerHeadInitialY = hammer.transform.GetChild(0).localPosition.y;
         // This is the quaternion's z component, not an angle in degrees; resetHammerPosition
         // passes it back as an Euler z, which is only a match when both are 0.
         hammerInitialRotation = hammer.transform.rotation.z;
@@ -448,7 +447,7 @@ public class GameController : MonoBehaviour
                        hammer.GetComponentInChildren<CircleCollider2D>().enabled = false;
                    }).OnComplete(() =>
                    {
-                       hammer.transform.GetChild(0).transform.localPosition = new Vector2(hammer.transform.GetChild(0).transform.localPosition.x, hammerHeadInitialY);
+                       hammer.transform.GetChild(0).localPosition = new Vector2(hammer.transform.GetChild(0).localPosition.x, hammerHeadInitialY);
 
                    }));
             }
@@ -501,7 +500,7 @@ public class GameController : MonoBehaviour
             nail.transform.DOMove(new Vector3(UnityEngine.Random.Range(-12, 12), UnityEngine.Random.Range(-10, 10), 0), 1).SetRelative();
             nail.transform.DORotate(new Vector3(0, 0, UnityEngine.Random.Range(50, 720)), 1, RotateMode.FastBeyond360).OnComplete(() =>
             {
-                Destroy(nail.gameObject);
+                Destroy(nail);
             });
         }
 
@@ -529,7 +528,7 @@ public class GameController : MonoBehaviour
 
         currentWheel.GetComponentInChildren<SpriteRenderer>().sprite = baseWheelSprite;
 
-        Camera.main.transform.DOMoveX(10 * currentLevel, 1).SetDelay(waitTime).OnComplete(() =>
+        Camera.main.transform.DOMoveX(getCurrentCenterX(), 1).SetDelay(waitTime).OnComplete(() =>
         {
             initWheelAnim();
         });
