@@ -48,22 +48,19 @@ public class Hammer : MonoBehaviour
         else
         {
             GameObject nail = col.gameObject;
-            Nail isNail = nail.GetComponent<Nail>();
+            Nail aNail = nail.GetComponent<Nail>();
 
             // hitSomething is cleared at each swing start and set in onNailHit, so at most one
             // nail scores per swing.
-            if (isNail != null && isNail.canHit() && !GameController.instance.isDead && !GameController.instance.hitSomething)
+            if (aNail != null && aNail.canHit() && !GameController.instance.isDead && !GameController.instance.hitSomething)
             {
                 MMVibrationManager.Haptic(HapticTypes.LightImpact);
-                Vector2 colPos = col.contacts[0].point;
                 Vector2 centerPos = col.collider.bounds.center;
-
-                bool hittingRight = colPos.x>centerPos.x;
 
                 int rot = 0;
                 // The second strike on a multi-hit nail skips the angle test. Any other nail more
                 // than 0.4 units off the wheel centre tips over and ends the run.
-                if (!isNail.isMultihit || isNail.numHits!=1)
+                if (!aNail.isMultihit || aNail.numHits!=1)
                 {
                     if (centerPos.x - GameController.instance.getCurrentCenterX() > 0.4f)
                     {
@@ -94,7 +91,7 @@ public class Hammer : MonoBehaviour
                     }
                 }
 
-                if(isNail.isGold)
+                if(aNail.isGold)
                 {
                     SoundMananger.instance.Play("Coin");
                     int goldGiven = UnityEngine.Random.Range(GameController.instance.minGold,GameController.instance.maxGold+1);
@@ -105,19 +102,19 @@ public class Hammer : MonoBehaviour
                     fadeText.GetComponent<TextMesh>().text = "+" + goldGiven;
                 }
 
-                if(isNail.isReverse)
+                if(aNail.isReverse)
                 {
                     SoundMananger.instance.Play("Reverse");
 
                     GameController.instance.onReverseHit();
                 }
-                if(isNail.isFaster)
+                if(aNail.isFaster)
                 {
                     SoundMananger.instance.Play("Faster");
 
                     GameController.instance.onFasterHit();
                 }
-                if(isNail.isSlower)
+                if(aNail.isSlower)
                 {
                     SoundMananger.instance.Play("Slower");
 
@@ -128,15 +125,15 @@ public class Hammer : MonoBehaviour
 
                 float pitch = 1.0f;
 
-                if (isNail.totalHits > 1 && isNail.numHits <= 1)
+                if (aNail.totalHits > 1 && aNail.numHits <= 1)
                     pitch = 1.4f;
-                if(isNail.isThin)
+                if(aNail.isThin)
                     pitch = 1.4f;
                 SoundMananger.instance.Play("ArrowStack",pitch);
-                isNail.onHit();
+                aNail.onHit();
                 // The nail sinks 1/totalHits units per strike: a 2-hit nail goes down 0.5 each
                 // time.
-                nail.transform.position += Vector3.up * -1/isNail.totalHits;
+                nail.transform.position += Vector3.up * -1/aNail.totalHits;
 
                 GameController.instance.onNailHit();
 

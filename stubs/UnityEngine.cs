@@ -302,13 +302,10 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint2D { public Vector2 point; }
-
     public class Collision2D
     {
         public Collider2D collider;
         public GameObject gameObject;
-        public ContactPoint2D[] contacts;
     }
 
     /// <summary>Ints kept as key=value lines in PlayerPrefs.txt in the working folder.</summary>
@@ -398,7 +395,7 @@ namespace UnityEngine
         private static void Collide(Collider2D self, Collider2D other)
         {
             if (!self.enabled || !other.enabled) return;
-            var collision = new Collision2D { collider = other, gameObject = other.gameObject, contacts = new[] { new ContactPoint2D { point = other.Closest(self.center) } } };
+            var collision = new Collision2D { collider = other, gameObject = other.gameObject };
             foreach (var b in self.gameObject.components.OfType<MonoBehaviour>().ToList())
                 b.Call("OnCollisionEnter2D", collision);
         }
