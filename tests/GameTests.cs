@@ -227,7 +227,7 @@ public class GameTests
         MissOnWheel();
         Assert.True(Pulse() > 0.01f);
         Click("SkinsButton");
-        int gold = PlayerPrefs.GetInt("currentGold", 150);
+        int gold = PlayerPrefs.GetInt("currentGold", game.initialGold);
         Click("BuySkin");
         Click("BuySkin");
         Assert.Equal(gold - SkinsInterface.skinPrice, PlayerPrefs.GetInt("currentGold", 0));
